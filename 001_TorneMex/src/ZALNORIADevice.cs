@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using TorneMex.Interfaces;
 using System.Runtime.InteropServices;
-using TorneMex.CoreAudioApi;
+using NAudio.CoreAudioApi;
 
 namespace TorneMex
 {
@@ -255,7 +255,7 @@ namespace TorneMex
         {
             get
             {
-                CoreAudioApi.DeviceState DevState;
+                NAudio.CoreAudioApi.DeviceState DevState;
                 // Unplugged is tested before Active, so a state carrying both flags reports
                 // unplugged. Any state with neither flag, such as disabled or not present, reports
                 // eDisabled.
@@ -263,11 +263,11 @@ namespace TorneMex
                 EDeviceState Dev_State = EDeviceState.eDisabled;
                 // The device state is a flag set, so each bit is masked out rather than compared
                 // for equality.
-                if (Convert.ToBoolean(DevState & TorneMex.CoreAudioApi.DeviceState.Unplugged))
+                if (Convert.ToBoolean(DevState & NAudio.CoreAudioApi.DeviceState.Unplugged))
                 {
                     Dev_State = EDeviceState.eUnplugged;
                 }
-                else if (Convert.ToBoolean(DevState & TorneMex.CoreAudioApi.DeviceState.Active))
+                else if (Convert.ToBoolean(DevState & NAudio.CoreAudioApi.DeviceState.Active))
                 {
                     Dev_State = EDeviceState.eActive;
                 }
@@ -1371,7 +1371,7 @@ namespace TorneMex
             get
             {
                 // A substring match on the vendor name, case-sensitive.
-                string ManufactureName = this.theMMDevice.VenderName;
+                string ManufactureName = this.theMMDevice.DeviceFriendlyName;
                 if (ManufactureName.Contains("ZALNORIA"))
                 {
                     _IsZALNORIADevice = true;

@@ -1,8 +1,8 @@
 using System;
 using System.Text;
 
-using TorneMex.CoreAudioApi;
-using TorneMex.Wave;
+using NAudio.CoreAudioApi;
+using NAudio.Wave;
 
 namespace TorneMex
 {

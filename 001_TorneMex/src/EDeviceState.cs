@@ -1,0 +1,9 @@
+namespace TorneMex
+{
+    public enum EDeviceState
+    {
+        eActive,
+        eDisabled,
+        eUnplugged
+    }
+}

@@ -1,0 +1,9 @@
+namespace TorneMex
+{
+    public enum eSpeakerSize
+    {
+        Small,
+        Large,
+        Disabled
+    }
+}
