@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace RalvoNia
+{
+    public class ZALNORIATextRadioButton : RadioButton
+    {
+    }
+}
