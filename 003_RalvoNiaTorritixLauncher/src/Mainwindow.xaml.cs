@@ -36,6 +36,7 @@ namespace RalvoNia.Torritix.Launcher
             // Keeps the window 5 px from the right edge of the working area, which excludes the
             // taskbar. With a right edge of 1920 and width 300, Left is 1615.
             this.Left = SystemInformation.WorkingArea.Right - this.Width - 5;
+            InitTray();
         }
 
         private void InitTray()
