@@ -1370,7 +1370,7 @@ namespace TorneMex
         {
             get
             {
-                // A substring match on the vendor name, case-sensitive.
+                // A substring match on the adapter name, case-sensitive.
                 string ManufactureName = this.theMMDevice.DeviceFriendlyName;
                 if (ManufactureName.Contains("ZALNORIA"))
                 {
