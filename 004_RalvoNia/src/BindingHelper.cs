@@ -60,21 +60,18 @@ namespace RalvoNia
 
         public Binding CreateSFContrastBinding(IDTAPOSonicFocus sonicFocus) { return CreateTwoWayBinding(sonicFocus, "SFContrast"); }
 
-        /// <summary>
-        /// The capture devices, for a list's ItemsSource.
-        /// </summary>
-        public Binding CreateCpatureDevicesBinding()
+        private static Binding CreateDeviceListBinding(string path)
         {
-            Binding binding = new Binding("CaptureDevices");
+            Binding binding = new Binding(path);
             binding.Source = ObjectProvider.Instance.ZALNORIADeviceEnumerator;
             return binding;
         }
 
-        public Binding CreateRenderDevicesBinding()
-        {
-            Binding binding = new Binding("RenderDevices");
-            binding.Source = ObjectProvider.Instance.ZALNORIADeviceEnumerator;
-            return binding;
-        }
+        /// <summary>
+        /// The capture devices, for a list's ItemsSource.
+        /// </summary>
+        public Binding CreateCpatureDevicesBinding() { return CreateDeviceListBinding("CaptureDevices"); }
+
+        public Binding CreateRenderDevicesBinding() { return CreateDeviceListBinding("RenderDevices"); }
     }
 }
