@@ -95,6 +95,12 @@ public class DeviceTests : Driver
         Assert.Equal(0.6, microphone.VolumeLevel, 5);
         Assert.Equal(10, microphone.MicBoostVal);
         Assert.Equal(0.5, lineIn.VolumeLevel, 5);
+
+        // A playback capture (any other input type) puts back its own stored level.
+        Codec.Current.Find(lineIn.DeviceHandle).Type = EDeviceType.DeviceType_Other;
+        Store(StorageKey(lineIn), "PlaybackCaptureVolume", 40);
+        lineIn.ResetVolumeAndBoost();
+        Assert.Equal(0.4, lineIn.VolumeLevel, 5);
     }
 
     [Fact]

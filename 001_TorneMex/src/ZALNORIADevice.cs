@@ -235,7 +235,7 @@ namespace TorneMex
 
                         if (hr == 0)
                         {
-                            hr = _StorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, RegKey, "Line2InRecVolume", out value);
+                            hr = _StorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, RegKey, "PlaybackCaptureVolume", out value);
                             VolumeLevel = Convert.ToDouble(value) / 100;
                         }
 
