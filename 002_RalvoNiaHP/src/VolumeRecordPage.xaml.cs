@@ -358,8 +358,7 @@ namespace RalvoNia.HP
                             ZALNORIADevice currentDevice = ObjectProvider.Instance.ZALNORIADeviceEnumerator.CaptureDevices[i];
                             if (progressBar != null && currentDevice != null)
                             {
-                                // The meter's Maximum is 100 in the XAML. The ProgressBar coerces
-                                // larger peaks down to 100.
+                                // The meter's Maximum is 1 in the XAML, the full scale of the peak.
                                 progressBar.Value = (double)currentDevice.VUPeakValue;
                             }
                         }
