@@ -85,6 +85,8 @@ public class DeviceTests : Driver
         Store(StorageKey(lineIn), "LineInPort", 14);
         Store(StorageKey(lineIn), "LineInRecVolume", 90);
         speakers.VolumeMute = true;
+        // Muted elsewhere, before this object read its mute state.
+        Codec.Current.Mutes[microphone.DeviceHandle] = 1;
 
         speakers.ResetVolumeAndBoost();
         microphone.ResetVolumeAndBoost();
@@ -93,6 +95,7 @@ public class DeviceTests : Driver
         Assert.Equal(0.75, speakers.VolumeLevel, 5);
         Assert.False(speakers.VolumeMute);
         Assert.Equal(0.6, microphone.VolumeLevel, 5);
+        Assert.False(microphone.VolumeMute);
         Assert.Equal(10, microphone.MicBoostVal);
         Assert.Equal(0.5, lineIn.VolumeLevel, 5);
 

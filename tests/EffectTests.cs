@@ -55,6 +55,42 @@ public class EffectTests : Driver
     }
 
     [Fact]
+    public void SRS_original_snapshot_keeps_each_profile_and_restore_puts_each_back()
+    {
+        ZALNORIADevice speakers = Device("Speakers");
+        IDTAPOSRS srs = Effect<IDTAPOSRS>(speakers);
+        var control = new _SRSCtrl();
+        // Bass of speaker music, voice and movie and of headphone music: content, tech, headphone
+        // set, set number in the key, level.
+        var slots = new (uint Content, SRStechT Tech, uint Headphone, uint Set, uint Level)[]
+        {
+            (1, SRStechT.e_SRS_WOWHD, 0, 1, 10),
+            (4, SRStechT.e_SRS_TSHD, 0, 1, 20),
+            (2, SRStechT.e_SRS_TSHD, 0, 1, 20),
+            (1, SRStechT.e_SRS_TSHD, 1, 2, 30),
+        };
+        foreach (var slot in slots)
+        {
+            control.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, speakers.DeviceHandle, slot.Content, slot.Tech, slot.Headphone, slot.Level);
+        }
+        Store("", "NETGUISRS", 0);
+
+        srs.StoreSRSOrignal();
+        foreach (var slot in slots)
+        {
+            Assert.Equal(slot.Level, Stored("", $"SRS{slot.Content},{slot.Set},{(uint)slot.Tech},0"));
+            control.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, speakers.DeviceHandle, slot.Content, slot.Tech, slot.Headphone, 90);
+        }
+
+        srs.RestoreSRSOrignal();
+        foreach (var slot in slots)
+        {
+            control.GetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, speakers.DeviceHandle, slot.Content, slot.Tech, slot.Headphone, out uint level);
+            Assert.Equal(slot.Level, level);
+        }
+    }
+
+    [Fact]
     public void Tone_control_modes_exclude_each_other()
     {
         IDTAPOToneControl toneControl = Effect<IDTAPOToneControl>(Device("Speakers"));

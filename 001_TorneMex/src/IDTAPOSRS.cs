@@ -810,9 +810,9 @@ namespace TorneMex
 
         /// <summary>
         /// Snapshot guarded by the same "NETGUISRS" flag as StoreSRS. The slots use WOWHD for
-        /// speaker music and headphone music, TSHD for speaker voice, speaker movie and headphone
-        /// music, and CSHP360 for headphone voice and movie. Whichever store runs first sets the
-        /// flag and blocks the other.
+        /// speaker music, TSHD for speaker voice, speaker movie and headphone music, and CSHP360
+        /// for headphone voice and movie. Whichever store runs first sets the flag and blocks the
+        /// other.
         /// </summary>
         internal void StoreSRSOrignal()
         {
@@ -826,11 +826,17 @@ namespace TorneMex
             int res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out temp);
             if (0 != res || 0 == temp)
             {
-                // The current content and tech are read into the fields that the level getters use
-                // as their key.
+                // The current content and tech, and the set in use, are kept to be put back once
+                // every slot has been read under its own key.
                 _srsCtrl.GetContent(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, out _CurrentContent);
                 _srsCtrl.GetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, out _CurrentTech);
+                uint currContent = _CurrentContent;
+                SRStechT currTech = _CurrentTech;
+                uint currHeadphone = _IsHeadphone;
                 //Music WOWHD
+                _CurrentContent = SRS_CONTENT_MUSIC;
+                _CurrentTech = SRStechT.e_SRS_WOWHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MUSIC, SRStechT.e_SRS_WOWHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -847,6 +853,9 @@ namespace TorneMex
                     res = _IStorageCtrl.SetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, Level[i]);
                 }
                 //Voice TSHD
+                _CurrentContent = SRS_CONTENT_GAMES;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GAMES, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -861,6 +870,9 @@ namespace TorneMex
                     res = _IStorageCtrl.SetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, Level[i]);
                 }
                 //Movie TSHD
+                _CurrentContent = SRS_CONTENT_MOVIE;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MOVIE, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -876,6 +888,9 @@ namespace TorneMex
                 }
 
                 //Music TSHD HP
+                _CurrentContent = SRS_CONTENT_MUSIC;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 1;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MUSIC, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -890,6 +905,9 @@ namespace TorneMex
                     res = _IStorageCtrl.SetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, Level[i]);
                 }
                 //Voice Cinema HP
+                _CurrentContent = SRS_CONTENT_GAMES;
+                _CurrentTech = SRStechT.e_SRS_CSHP360;
+                _IsHeadphone = 1;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GAMES, SRStechT.e_SRS_CSHP360);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -904,6 +922,9 @@ namespace TorneMex
                     res = _IStorageCtrl.SetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, Level[i]);
                 }
                 //Movie Cinema HP
+                _CurrentContent = SRS_CONTENT_MOVIE;
+                _CurrentTech = SRStechT.e_SRS_CSHP360;
+                _IsHeadphone = 1;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MOVIE, SRStechT.e_SRS_CSHP360);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
                 Level[0] = System.Convert.ToUInt32(SRSBassLevel);
@@ -917,6 +938,10 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_MOVIE, 2, ch, i);
                     res = _IStorageCtrl.SetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, Level[i]);
                 }
+
+                _CurrentContent = currContent;
+                _CurrentTech = currTech;
+                _IsHeadphone = currHeadphone;
 
                 stg = "SRSConent";
                 // This saves the content read at the start of this method.
@@ -947,8 +972,14 @@ namespace TorneMex
             {
                 _srsCtrl.GetContent(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, out _CurrentContent);
                 _srsCtrl.GetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, out _CurrentTech);
+                uint currContent = _CurrentContent;
+                SRStechT currTech = _CurrentTech;
+                uint currHeadphone = _IsHeadphone;
 
                 //Music WOWHD
+                _CurrentContent = SRS_CONTENT_MUSIC;
+                _CurrentTech = SRStechT.e_SRS_WOWHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MUSIC, SRStechT.e_SRS_WOWHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 ch = System.Convert.ToUInt32(SRStechT.e_SRS_WOWHD);
@@ -957,14 +988,17 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_MUSIC, 1, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                // These setters write only when a value differs from the cached field. A stored
-                // level equal to the last value read or set is skipped for this pass.
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                // Levels go directly to the control, as in RestoreSRS, so a stored level equal to
+                // the cached field of a property is not skipped.
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
                 //Voice TSHD
+                _CurrentContent = SRS_CONTENT_GAMES;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GAMES, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 ch = System.Convert.ToUInt32(SRStechT.e_SRS_TSHD);
@@ -973,12 +1007,15 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_GAMES, 1, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
                 //Movie TSHD
+                _CurrentContent = SRS_CONTENT_MOVIE;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 0;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MOVIE, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_LARGE);
                 ch = System.Convert.ToUInt32(SRStechT.e_SRS_TSHD);
@@ -987,27 +1024,33 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_MOVIE, 1, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
 
-                //Music WOWHD HP
-                _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MUSIC, SRStechT.e_SRS_WOWHD);
+                //Music TSHD HP
+                _CurrentContent = SRS_CONTENT_MUSIC;
+                _CurrentTech = SRStechT.e_SRS_TSHD;
+                _IsHeadphone = 1;
+                _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MUSIC, SRStechT.e_SRS_TSHD);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
-                ch = System.Convert.ToUInt32(SRStechT.e_SRS_WOWHD);
+                ch = System.Convert.ToUInt32(SRStechT.e_SRS_TSHD);
                 for (i = 0; i < 5; i++)
                 {
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_MUSIC, 2, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
                 //Voice Cinema HP
+                _CurrentContent = SRS_CONTENT_GAMES;
+                _CurrentTech = SRStechT.e_SRS_CSHP360;
+                _IsHeadphone = 1;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GAMES, SRStechT.e_SRS_CSHP360);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
                 ch = System.Convert.ToUInt32(SRStechT.e_SRS_CSHP360);
@@ -1016,12 +1059,15 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_GAMES, 2, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
                 //Movie Cinema HP
+                _CurrentContent = SRS_CONTENT_MOVIE;
+                _CurrentTech = SRStechT.e_SRS_CSHP360;
+                _IsHeadphone = 1;
                 _srsCtrl.SetTech(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_MOVIE, SRStechT.e_SRS_CSHP360);
                 _srsCtrl.SetSpeakerMode(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_SPEAKER_MEDIUM);
                 ch = System.Convert.ToUInt32(SRStechT.e_SRS_CSHP360);
@@ -1030,12 +1076,15 @@ namespace TorneMex
                     stg = string.Format("SRS{0},{1},{2},{3}", SRS_CONTENT_MOVIE, 2, ch, i);
                     res = _IStorageCtrl.GetStorageInteger(ZALNORIA_EStorage_Settings.ZALNORIA_eSYSTEM_STATE, ZALNORIA_EApp.ZALNORIA_eApp_Stacsv, emptych, stg, out Level[i]);
                 }
-                SRSBassLevel = System.Convert.ToDouble(Level[0]);
-                SRSDefinitionLevel = System.Convert.ToDouble(Level[1]);
-                SRSCenterLevel = System.Convert.ToDouble(Level[2]);
-                SRSSpaceLevel = System.Convert.ToDouble(Level[3]);
-                SRSFocusLevel = System.Convert.ToDouble(Level[4]);
+                _srsCtrl.SetBassLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[0]);
+                _srsCtrl.SetDefinitionLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[1]);
+                _srsCtrl.SetCenterLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[2]);
+                _srsCtrl.SetSpaceLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[3]);
+                _srsCtrl.SetFocusLevel(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, Level[4]);
 
+                _CurrentContent = currContent;
+                _CurrentTech = currTech;
+                _IsHeadphone = currHeadphone;
                 //Restore orginal seitings
                 stg = "SRSConent";
                 temp = 0;

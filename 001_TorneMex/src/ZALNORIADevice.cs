@@ -259,7 +259,7 @@ namespace TorneMex
                 // Unplugged is tested before Active, so a state carrying both flags reports
                 // unplugged. Any state with neither flag, such as disabled or not present, reports
                 // eDisabled.
-                DevState = theMMDevice.State;
+                DevState = theMMDevice?.State ?? NAudio.CoreAudioApi.DeviceState.NotPresent;
                 EDeviceState Dev_State = EDeviceState.eDisabled;
                 // The device state is a flag set, so each bit is masked out rather than compared
                 // for equality.
@@ -340,7 +340,7 @@ namespace TorneMex
             get
             {
                 float temPeekValue = 0.0F;
-                temPeekValue = theMMDevice.AudioMeterInformation.MasterPeakValue;
+                temPeekValue = theMMDevice?.AudioMeterInformation.MasterPeakValue ?? 0.0F;
                 return temPeekValue;
             }
         }
@@ -1263,9 +1263,9 @@ namespace TorneMex
             }
             set
             {
-                // Skips the write when the cached state matches. The cache is refreshed by each
-                // get, so reading first keeps it in step with the mixer.
-                if (_VolumeMute != value)
+                // Skips the write when the mixer already holds that state; the get refreshes the
+                // cache first, so a change made elsewhere is not missed.
+                if (VolumeMute != value)
                 {
                     Int32 mute;
 
@@ -1371,7 +1371,7 @@ namespace TorneMex
             get
             {
                 // A substring match on the adapter name, case-sensitive.
-                string ManufactureName = this.theMMDevice.DeviceFriendlyName;
+                string ManufactureName = this.theMMDevice?.DeviceFriendlyName ?? "";
                 if (ManufactureName.Contains("ZALNORIA"))
                 {
                     _IsZALNORIADevice = true;
