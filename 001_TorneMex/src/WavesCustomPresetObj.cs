@@ -73,8 +73,8 @@ namespace TorneMex
             _presetType = nPresetType;
             _MaxxAudio.PresetGetActive(wfx, out _outputMode, out _soundMode);
 
-            // Only main presets have a factory block; for other types _factoryPresetCount keeps
-            // its earlier value.
+            // Only main presets have a factory block; other types have none.
+            _factoryPresetCount = 0;
             if ((Int32)(eWavesPresetType.PRESET_TYPE_MAIN) == nPresetType)
             {
                 LoadFactory_Main(wfx);
@@ -105,6 +105,7 @@ namespace TorneMex
                     _currentIndex = _soundMode;
                 }
             }
+            rk.Close();
 
             strRegKey = String.Format("Presets{0}", _presetType);
             LoadPresetsFromRegistry(strRegKey, false);
@@ -133,6 +134,7 @@ namespace TorneMex
             // early for it because the 4 bytes do not match the signature, so an empty custom list
             // reads back as no presets.
             rk.SetValue(strEntry, nCountArray, RegistryValueKind.Binary);
+            rk.Close();
 
             // Only presets after the factory block are packed; factory presets are rebuilt from
             // the driver on every load, so they are never written here. With no custom presets,
@@ -158,7 +160,7 @@ namespace TorneMex
                     nBufferMemist += Marshal.SizeOf(wcp.bLabelsCount);
                     nBufferMemist += Marshal.SizeOf(wcp.uParameterCount);
                     Int32 nParameters = wcp.ocParameters.Count;
-                    nBufferMemist += nParameters * Marshal.SizeOf(wcp.ocParameters[0]);
+                    nBufferMemist += nParameters * Marshal.SizeOf(typeof(WavesCustomParameter));
                 }
 
                 // Fixed header of 4 signature bytes, 1 version byte and a 4-byte preset count,
@@ -241,6 +243,7 @@ namespace TorneMex
                 rk = key.OpenSubKey(_RegKey, true);
                 strEntry = String.Format("Presets{0}", _presetType);
                 rk.SetValue(strEntry, bPackBuffer, RegistryValueKind.Binary);
+                rk.Close();
                 bSave = true;
             }
 
@@ -325,6 +328,12 @@ namespace TorneMex
             if (nIndex >= _factoryPresetCount && wcp.strPresetName != "")
             {
                 _wcpCollection.RemoveAt(nIndex);
+
+                // A preset removed before the selection moves the selected one down by one.
+                if (nIndex < _currentIndex)
+                {
+                    _currentIndex--;
+                }
 
                 // Keeps the selection in range after a delete; it becomes -1 when the list is
                 // emptied.
@@ -433,7 +442,7 @@ namespace TorneMex
 
             RegistryKey key = Registry.CurrentUser;
             // Assumes the key exists; LoadAll creates it before calling here.
-            RegistryKey rk = key.OpenSubKey(_RegKey, true);
+            using RegistryKey rk = key.OpenSubKey(_RegKey, true);
 
             o = rk.GetValue(strRegKey, -1);
             _currentIndex = Convert.ToInt32(o);
@@ -470,6 +479,7 @@ namespace TorneMex
             }
 
             rk.SetValue(strRegKey, _currentIndex, RegistryValueKind.DWord);
+            rk.Close();
         }
 
         public Int32 GetCurrentIndex()
@@ -481,7 +491,7 @@ namespace TorneMex
         {
             Object o;
             RegistryKey key = Registry.CurrentUser;
-            RegistryKey rk = key.OpenSubKey(_RegKey, true);
+            using RegistryKey rk = key.OpenSubKey(_RegKey, true);
             o = rk.GetValue(strEntry);
             if (o != null)
             {

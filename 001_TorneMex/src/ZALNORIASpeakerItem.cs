@@ -89,7 +89,7 @@ namespace TorneMex
                     int HasActualLfe = 0;
                     uint channelId = 0;
                     // The fallback is Large. If the driver call throws, the read below reports
-                    // Large, not the cached size.
+                    // Large (Small for the LFE, read as absent), not the cached size.
                     int value = Convert.ToInt32(BASS_MGR_SPEAKER_PAIR_SIZE.BASS_MGR_SPEAKER_PAIR_SIZE_LARGE);
 
                     switch (_Position)
@@ -122,7 +122,7 @@ namespace TorneMex
                             { }
                             // The LFE driver value is a presence flag, where 0 means Small and any
                             // other value means Large.
-                            _Size = HasActualLfe == 0 ? eSpeakerSize.Small : eSpeakerSize.Large;
+                            value = Convert.ToInt32(SizeToBass(HasActualLfe == 0 ? eSpeakerSize.Small : eSpeakerSize.Large));
                             break;
 
                         case STMIX_CHANNEL.STMIX_CHANNEL_BACK_LEFT:
@@ -149,8 +149,7 @@ namespace TorneMex
                             break;
                     }
 
-                    // This overwrites whatever the switch stored in _Size, including the LFE
-                    // branch.
+                    // The LFE branch leaves its reading in value, as the pair branches do.
                     _Size = SizeFromBass(value);
 
                 }

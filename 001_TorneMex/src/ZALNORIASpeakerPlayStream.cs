@@ -71,6 +71,11 @@ namespace TorneMex
                 }
                 catch (System.Exception)
                 {
+                    // A player that did not initialise is not played or kept, so a later call
+                    // tries again.
+                    _waveOut.Dispose();
+                    _waveOut = null;
+                    return;
                 }
                 _waveOut.Play();
             }
