@@ -134,10 +134,12 @@ namespace RalvoNia.HP
                         }
                     }
                 }
-                // If the selected device was removed, selection falls back to the first tab.
+                // If the selected device was removed, selection falls back to the first tab, and
+                // its page is shown.
                 if (needSelectionChange)
                 {
                     tabListBox.SelectedIndex = 0;
+                    ListBoxItemSelected();
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 namespace RalvoNia.HP
 {
     public partial class AndreaPage : UserControl, IDevicePage
@@ -16,9 +17,9 @@ namespace RalvoNia.HP
         }
         #endregion
         /// <summary>
-        /// Returns early for the same reference, so the bindings are not rebuilt. Null clears
-        /// andreaFun and returns without rebinding. Otherwise the first APO that implements
-        /// IDTAPOAndrea is taken.
+        /// Returns early for the same reference, so the bindings are not rebuilt. Otherwise the
+        /// first APO that implements IDTAPOAndrea is taken; a null device, or one without such an
+        /// APO, leaves andreaFun null and the controls unbound.
         /// </summary>
         public void SwitchDevice(TorneMex.ZALNORIADevice device)
         {
@@ -30,6 +31,7 @@ namespace RalvoNia.HP
             if (device == null)
             {
                 andreaFun = null;
+                DoDataBinding();
                 return;
             }
             try
@@ -38,6 +40,7 @@ namespace RalvoNia.HP
                 // even if binding throws.
                 TimeLogger.LogStart("Start Log AndreaPage at SwitchDevice:");
                 // APO 
+                andreaFun = null;
                 foreach (TorneMex.IDTAPO api in device.APOs)
                 { 
                     if (api is TorneMex.IDTAPOAndrea) 
@@ -60,14 +63,21 @@ namespace RalvoNia.HP
         private delegate void AdditionalInitializationDelegate();
 
         /// <summary>
-        /// Returns without binding while no Andrea APO is known. It runs from SwitchDevice and from
-        /// the idle callback queued in Page_Initialized. SetBinding replaces any earlier binding on
-        /// the same property, so a second run rebinds rather than stacking.
+        /// While no Andrea APO is known it only clears the bindings, so no control acts on the
+        /// last device's APO. It runs from SwitchDevice and from the idle callback queued in
+        /// Page_Initialized. SetBinding replaces any earlier binding on the same property, so a
+        /// second run rebinds rather than stacking.
         /// </summary>
         public void DoDataBinding()
         {
             if (andreaFun == null)
             {
+                BindingOperations.ClearBinding(noiceReduceCheckBox, ZALNORIATextCheckBox.IsCheckedProperty);
+                BindingOperations.ClearBinding(acousticCheckBox, ZALNORIATextCheckBox.IsCheckedProperty);
+                BindingOperations.ClearBinding(beamCheckBox, ZALNORIATextCheckBox.IsCheckedProperty);
+                BindingOperations.ClearBinding(lightBeamRadioButton, ZALNORIATextRadioButton.IsCheckedProperty);
+                BindingOperations.ClearBinding(aggressiveBeamRadioButton, ZALNORIATextRadioButton.IsCheckedProperty);
+                BindingOperations.ClearBinding(disableAndreaCheckBox, ZALNORIATextCheckBox.IsCheckedProperty);
                 return;
             }
             TimeLogger.Log("FindAndrea Fun:", true);

@@ -63,10 +63,10 @@ namespace RalvoNia.HP
             }
             finally
             {
-                // LogEnd is in finally so the timing log is closed even if a step throws.
+                // LogEnd and the cursor are in finally so both are put back even if a step throws.
                 TimeLogger.LogEnd();
+                Application.Current.MainWindow.Cursor = currentCursor;
             }
-            Application.Current.MainWindow.Cursor = currentCursor;
         }
 
         private void BindingSFEnable(IDTAPOSonicFocus sfFun)

@@ -324,6 +324,7 @@ namespace RalvoNia.HP
 
             try
             {
+                ObjectProvider.Instance.ZALNORIADeviceEnumerator.CaptureDevices.CollectionChanged -= CaptureDevice_CollectionChanged;
                 ObjectProvider.Instance.ZALNORIADeviceEnumerator.CaptureDevices.CollectionChanged += CaptureDevice_CollectionChanged;
             }
             catch { }
@@ -438,6 +439,9 @@ namespace RalvoNia.HP
 
                     foreach (CheckBox boosChecked in boostCheckBoxList)
                     {
+                        // A container kept from the last search is not subscribed twice.
+                        boosChecked.Checked -= boostCheckBox_Checked;
+                        boosChecked.Unchecked -= boostCheckBox_Checked;
                         boosChecked.Checked += new RoutedEventHandler(boostCheckBox_Checked);
                         // One handler serves both states and reads IsChecked to tell them apart.
                         boosChecked.Unchecked += new RoutedEventHandler(boostCheckBox_Checked);
@@ -468,6 +472,11 @@ namespace RalvoNia.HP
                 lock (lockBoostList)
                 {
                     int index = boostCheckBoxList.IndexOf(boostCheckBox);
+                    // As in UpdateBoostValueMethod, a box with no device at its index is skipped.
+                    if (index < 0 || index >= ObjectProvider.Instance.ZALNORIADeviceEnumerator.CaptureDevices.Count)
+                    {
+                        return;
+                    }
                     ZALNORIADevice currentDevice = ObjectProvider.Instance.ZALNORIADeviceEnumerator.CaptureDevices[index];
                     if (currentDevice != null && currentDevice.HasBoost == true)
                     {

@@ -62,6 +62,7 @@ namespace RalvoNia.HP
 
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
+            NavigationService.LoadCompleted -= NavigationService_LoadCompleted;
             NavigationService.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(NavigationService_LoadCompleted);
 
             // Setting index 0 raises SelectionChanged, which schedules the content. An existing
