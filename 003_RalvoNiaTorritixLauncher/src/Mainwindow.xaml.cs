@@ -136,11 +136,12 @@ namespace RalvoNia.Torritix.Launcher
                 // The device list is bound and the auto-hide countdown starts only after the
                 // slide-in has finished.
                 deviceListBox.SetBinding(ListBox.ItemsSourceProperty, BindingHelper.Instance.CreateRenderDevicesBinding());
-                StartAutoHideTimer();
             }
             catch (Exception ex)
             {
             }
+            // Started even when the list could not be bound, so the launcher still goes away.
+            StartAutoHideTimer();
         }
 
         private void notifyIcon_MouseClick(object sender, EventArgs e)
