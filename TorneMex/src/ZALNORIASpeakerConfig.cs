@@ -500,66 +500,66 @@ namespace TorneMex
         #region Private Methods
 
         /// <summary>
-        /// Converts the device channel bits into this class's own mask. It starts at 0x003, so
-        /// front left and right always count as present. If GetDeviceChannels throws, channelID
-        /// keeps its preset 0x003 and the result is stereo.
+        /// Converts the device channel bits into the SPK_MAP mask. It starts at left and right, so
+        /// the front pair always counts as present. If GetDeviceChannels throws, channelID keeps
+        /// its preset of left and right and the result is stereo.
         /// </summary>
         private uint spkMapping()
         {
-            uint maskVal = 0x003;
+            uint maskVal = ZALNORIAAudioConst.SPK_MAP_LEFT | ZALNORIAAudioConst.SPK_MAP_RIGHT;
             IDeviceCtrl2 _IDeviceCtrl2 = _CurrentDevice.DeviceCtrl as IDeviceCtrl2;
             if (_IDeviceCtrl2 != null)
             {
-                uint channelID = 0x003;
+                uint channelID = (uint)(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_LEFT | STMIX_CHANNEL.STMIX_CHANNEL_FRONT_RIGHT);
                 try
                 {
                     _IDeviceCtrl2.GetDeviceChannels(_CurrentDevice.DeviceHandle, out channelID);
                 }
                 catch (Exception)
                 {
-                    maskVal = 0x003;
+                    maskVal = ZALNORIAAudioConst.SPK_MAP_LEFT | ZALNORIAAudioConst.SPK_MAP_RIGHT;
                 }
 
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_LEFT)) > 0)
                 {
-                    maskVal |= 0x001;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_LEFT;
                 }
 
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_RIGHT)) > 0)
                 {
-                    maskVal |= 0x002;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_RIGHT;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_CENTER)) > 0)
                 {
-                    maskVal |= 0x004;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_CENT;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_LOW_FREQUENCY)) > 0)
                 {
-                    maskVal |= 0x008;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_LFE;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_BACK_LEFT)) > 0)
                 {
-                    maskVal |= 0x010;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_LBACK;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_BACK_RIGHT)) > 0)
                 {
-                    maskVal |= 0x020;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_RBACK;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_LEFT_OF_CENTER)) > 0)
                 {
-                    maskVal |= 0x040;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_LWIDE;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_FRONT_RIGHT_OF_CENTER)) > 0)
                 {
-                    maskVal |= 0x080;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_RWIDE;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_SIDE_LEFT)) > 0)
                 {
-                    maskVal |= 0x100;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_LSIDE;
                 }
                 if ((channelID & Convert.ToUInt32(STMIX_CHANNEL.STMIX_CHANNEL_SIDE_RIGHT)) > 0)
                 {
-                    maskVal |= 0x200;
+                    maskVal |= ZALNORIAAudioConst.SPK_MAP_RSIDE;
                 }
 
             }
@@ -580,11 +580,11 @@ namespace TorneMex
 
             uint maskVal = spkMapping();
 
-            isFrontLeft = ((maskVal & 0x001) > 0) ? true : false;
-            isFrontCenter = ((maskVal & 0x004) > 0) ? true : false;
-            isBackLeft = ((maskVal & 0x010) > 0) ? true : false;
-            isFrontLeftOfCenter = ((maskVal & 0x040) > 0) ? true : false;
-            isSideLeft = ((maskVal & 0x100) > 0) ? true : false;
+            isFrontLeft = (maskVal & ZALNORIAAudioConst.SPK_MAP_LEFT) > 0;
+            isFrontCenter = (maskVal & ZALNORIAAudioConst.SPK_MAP_CENT) > 0;
+            isBackLeft = (maskVal & ZALNORIAAudioConst.SPK_MAP_LBACK) > 0;
+            isFrontLeftOfCenter = (maskVal & ZALNORIAAudioConst.SPK_MAP_LWIDE) > 0;
+            isSideLeft = (maskVal & ZALNORIAAudioConst.SPK_MAP_LSIDE) > 0;
 
 
             if (isFrontLeft && isFrontCenter && isBackLeft && isFrontLeftOfCenter && !isSideLeft)
