@@ -104,7 +104,7 @@ namespace TorneMex
             StoreSRS();
             // The getter fills _SRSEnable from the device. Without this read, UpdateSRSModes would
             // write the field's default of false and switch the effect off on every open.
-            bool temp = SRSEnable; //load last set when 1st open activiation presented to make slider available 
+            _ = SRSEnable;
             UpdateSRSModes();
         }
 
@@ -137,7 +137,7 @@ namespace TorneMex
                 uint bEnabled = SRS_MODE_DISABLE;
                 string gettg = "PKEY_SRS_Enable_LFX";
                 _srsCtrl.GetEnable(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GLOBAL, SRStechT.e_SRS_Global, SRS_MODE_DISABLE, gettg, out bEnabled);
-                _SRSEnable = (bEnabled > 0) ? true : false;
+                _SRSEnable = bEnabled > 0;
                 return _SRSEnable;
             }
             set
@@ -167,7 +167,7 @@ namespace TorneMex
             get
             {
                 _srsCtrl.GetContent(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, out _CurrentContent);
-                _SRSMusic = (SRS_CONTENT_MUSIC == _CurrentContent) ? true : false;
+                _SRSMusic = SRS_CONTENT_MUSIC == _CurrentContent;
                 return _SRSMusic;
             }
             set
@@ -209,7 +209,7 @@ namespace TorneMex
             get
             {
                 _srsCtrl.GetContent(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, out _CurrentContent);
-                _SRSVoice = (SRS_CONTENT_GAMES == _CurrentContent) ? true : false;
+                _SRSVoice = SRS_CONTENT_GAMES == _CurrentContent;
                 return _SRSVoice;
             }
             set
@@ -242,7 +242,7 @@ namespace TorneMex
             get
             {
                 _srsCtrl.GetContent(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, out _CurrentContent);
-                _SRSMovie = (SRS_CONTENT_MOVIE == _CurrentContent) ? true : false;
+                _SRSMovie = SRS_CONTENT_MOVIE == _CurrentContent;
                 return _SRSMovie;
             }
             set
@@ -319,8 +319,7 @@ namespace TorneMex
                 if (_SRSBassSize != value)
                 {
                     _SRSBassSize = value;
-                    uint temp = _SRSBassSize;
-                    _srsCtrl.SetBassSize(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, temp);
+                    _srsCtrl.SetBassSize(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, _CurrentContent, _CurrentTech, _IsHeadphone, _SRSBassSize);
                 }
                 OnPropertyChanged("SRSBassSize");
             }

@@ -64,7 +64,7 @@ namespace TorneMex
         private delegate bool WavesSetParameter(IntPtr wfx, uint nParameter, double dValue);
 
         // module reference for the externelly loaded MaxxAudio API shell
-        IntPtr hModule = (IntPtr)0;
+        IntPtr hModule = IntPtr.Zero;
 
         public MaxxAudioAPI ()
         {
@@ -82,12 +82,12 @@ namespace TorneMex
         /// </summary>
         public void FreeLibrary()
         {
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 FreeLibrary(hModule);
                 // Zeroing the handle makes a second call a no-op and makes every wrapper fall back
                 // to its failure result.
-                hModule = (IntPtr)0;
+                hModule = IntPtr.Zero;
             }
         }
 
@@ -96,9 +96,9 @@ namespace TorneMex
         {
             // Stays zero when the shell is not loaded, so a zero return means no engine handle was
             // created.
-            IntPtr pZALNORIAAudioPtr = (IntPtr)0;
+            IntPtr pZALNORIAAudioPtr = IntPtr.Zero;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule, "WavesFX_Initialize");
                 WavesFXInit WavesInit = (WavesFXInit)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesFXInit));
@@ -117,7 +117,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule, "WavesFX_Uninitialize");
                 WavesFXUnInit WavesUnInit = (WavesFXUnInit)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesFXUnInit));
@@ -137,7 +137,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_IsConnectionActive");
                 WavesIsConnctionActive WavesIsConnctionActive = (WavesIsConnctionActive)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesIsConnctionActive));
@@ -156,7 +156,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule, "WavesFX_SetParameter");
                 WavesSetParameter WavesSetParameter = (WavesSetParameter)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesSetParameter));
@@ -177,7 +177,7 @@ namespace TorneMex
             // Preset so the caller reads 0 whenever the call does not reach the engine.
             pdValue = 0;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_GetParameter");
                 WavesGetParameter WavesGetParameter = (WavesGetParameter)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesGetParameter));
@@ -196,7 +196,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_SetActive");
                 WavesPresetSetActive WavesPresetSetActive = (WavesPresetSetActive)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetSetActive));
@@ -219,7 +219,7 @@ namespace TorneMex
             pnOutputMode = 0;
             pnSoundMode = 0;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_GetActive");
                 WavesPresetGetActive WavesPresetGetActive = (WavesPresetGetActive)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetGetActive));
@@ -238,7 +238,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_SetParameter");
                 WavesPresetSetParameter WavesPresetSetParameter = (WavesPresetSetParameter)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetSetParameter));
@@ -260,7 +260,7 @@ namespace TorneMex
             bool lRet = false;
             pdValue = 0;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_GetParameter");
                 WavesPresetGetParameter WavesPresetGetParameter = (WavesPresetGetParameter)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetGetParameter));
@@ -279,7 +279,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_SaveDefault");
                 WavesPresetSaveDefault WavesPresetSaveDefault = (WavesPresetSaveDefault)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetSaveDefault));
@@ -300,7 +300,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_RevertToDefault");
                 WavesPresetRevertToDefault WavesPresetRevertToDefault = (WavesPresetRevertToDefault)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetRevertToDefault));
@@ -319,7 +319,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_SetType");
                 WavesPresetSetType WavesPresetSetType = (WavesPresetSetType)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetSetType));
@@ -340,7 +340,7 @@ namespace TorneMex
             // Defaults to 0 if the engine is never reached.
             pnType = 0;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_GetType");
                 WavesPresetGetType WavesPresetGetType = (WavesPresetGetType)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetGetType));
@@ -359,7 +359,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_GetName");
                 WavesPresetGetName WavesPresetGetName = (WavesPresetGetName)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetGetName));
@@ -380,7 +380,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_SetBypassMode");
                 WavesSetBypassMode WavesSetBypassMode = (WavesSetBypassMode)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesSetBypassMode));
@@ -402,7 +402,7 @@ namespace TorneMex
             bool lRet = false;
             pdValue = 0;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule,"WavesFX_Preset_GetDefaultParameter");
                 WavesPresetGetDefaultParameter WavesPresetGetDefaultParameter = (WavesPresetGetDefaultParameter)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetGetDefaultParameter));
@@ -421,7 +421,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule, "WavesFX_RegisterChangeNotification");
                 WavesRegisterChangeNotification WavesRegisterChangeNotification = (WavesRegisterChangeNotification)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesRegisterChangeNotification));
@@ -442,7 +442,7 @@ namespace TorneMex
         {
             bool lRet = false;
 
-            if (hModule != (IntPtr)0)
+            if (hModule != IntPtr.Zero)
             {
                 IntPtr pProcessPtr = GetProcAddress(hModule, "WavesFX_Preset_RegisterChangeNotification");
                 WavesPresetRegisterChangeNotification WavesPresetRegisterChangeNotification = (WavesPresetRegisterChangeNotification)Marshal.GetDelegateForFunctionPointer(pProcessPtr, typeof(WavesPresetRegisterChangeNotification));

@@ -124,8 +124,7 @@ namespace TorneMex
             SetCurrentIndex(_currentIndex);
             
             Int32 nCount = 0;
-            Byte[] nCountArray = new Byte[4];
-            nCountArray = BitConverter.GetBytes(nCount);
+            Byte[] nCountArray = BitConverter.GetBytes(nCount);
 
             RegistryKey key = Registry.CurrentUser;
             RegistryKey rk = key.OpenSubKey(_RegKey, true);
@@ -269,7 +268,7 @@ namespace TorneMex
 
             if(nIndex < _wcpCollection.Count)
             {
-                wcp = (WavesCustomPreset)_wcpCollection[nIndex];
+                wcp = _wcpCollection[nIndex];
             }
 
             return wcp;
@@ -293,7 +292,7 @@ namespace TorneMex
                 if (p.strPresetName.CompareTo(strName) == 0)
                 {
                     pnIndexFound = nIndex;
-                    return (WavesCustomPreset)p;
+                    return p;
                 }
                 nIndex++;
             }
@@ -361,7 +360,7 @@ namespace TorneMex
 
             if ((_currentIndex >= 0) && (_currentIndex < _wcpCollection.Count))
             {
-                wcp = (WavesCustomPreset)_wcpCollection[_currentIndex];
+                wcp = _wcpCollection[_currentIndex];
             }
 
             return wcp;

@@ -38,7 +38,7 @@ namespace TorneMex
             _MixerCtrl = MixerCtrl;
             _StorageCtrl = StorageCtrl;
             // Captured once at construction and used by OSVersion.
-            _IsVistaAbove = (Environment.OSVersion.Version.Major >= 6 ? true : false);            
+            _IsVistaAbove = Environment.OSVersion.Version.Major >= 6;
         }
 
         private bool _IsVistaAbove = false;
@@ -339,9 +339,7 @@ namespace TorneMex
         {
             get
             {
-                float temPeekValue = 0.0F;
-                temPeekValue = theMMDevice?.AudioMeterInformation.MasterPeakValue ?? 0.0F;
-                return temPeekValue;
+                return theMMDevice?.AudioMeterInformation.MasterPeakValue ?? 0.0F;
             }
         }
 
@@ -433,7 +431,7 @@ namespace TorneMex
                     // _GeneralHwnd is only assigned for headphone and speaker devices. For others
                     // it stays IntPtr.Zero, and PostMessage with a null window posts to the
                     // calling thread's queue.
-                    PostMessage(_GeneralHwnd, 6031, (System.IntPtr)_DeviceHandle, (IntPtr)0);
+                    PostMessage(_GeneralHwnd, 6031, (IntPtr)_DeviceHandle, IntPtr.Zero);
                 }
             }
         }
@@ -475,7 +473,7 @@ namespace TorneMex
 
                 if (exception)
                 {
-                    PostMessage(_GeneralHwnd, 6031, (System.IntPtr)_DeviceHandle, (IntPtr)0);
+                    PostMessage(_GeneralHwnd, 6031, (IntPtr)_DeviceHandle, IntPtr.Zero);
                 }
             }
         }
@@ -506,7 +504,7 @@ namespace TorneMex
                 {
                     if (value)
                     {
-                        _EndpointPropCtrl.SetEndpointVisibility(_DeviceHandle, (uint)0, (uint)1);
+                        _EndpointPropCtrl.SetEndpointVisibility(_DeviceHandle, 0, 1);
                        
                     }
                    
@@ -515,7 +513,7 @@ namespace TorneMex
                 {
                     if (!value)
                     {
-                        _EndpointPropCtrl.SetEndpointVisibility(_DeviceHandle, (uint)0, (uint)0);
+                        _EndpointPropCtrl.SetEndpointVisibility(_DeviceHandle, 0, 0);
                     }
                 }
 
@@ -864,7 +862,7 @@ namespace TorneMex
             {
                 hr_value = _SkpiRegCtrl.GetSkpiInteger(Interfaces.ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_GFX, REGStorage, Interfaces.ZALNORIA_eApoType.ZALNORIA_ePlugin, ProcName, ParaName, out Value);
                 if (hr_value == 0)
-                    IsInstalled = (Value == 1 ? true : false); 
+                    IsInstalled = Value == 1;
             }
 
             return IsInstalled;
@@ -896,7 +894,7 @@ namespace TorneMex
             {
                 hr_value = _SkpiRegCtrl.GetSkpiInteger(Interfaces.ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_GFX, REGStorage, Interfaces.ZALNORIA_eApoType.ZALNORIA_ePlugin, ProcName, ParaName, out Value);
                 if (hr_value == 0)
-                    IsInstalled = (Value == 1 ? true : false);
+                    IsInstalled = Value == 1;
             }
 
             return IsInstalled;
@@ -928,7 +926,7 @@ namespace TorneMex
             {
                 hr_value = _SkpiRegCtrl.GetSkpiInteger(Interfaces.ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_GFX, REGStorage, Interfaces.ZALNORIA_eApoType.ZALNORIA_ePlugin, ProcName, ParaName, out Value);
                 if (hr_value == 0)
-                    IsInstalled = (Value == 1 ? true : false);
+                    IsInstalled = Value == 1;
             }
 
             return IsInstalled;
@@ -964,7 +962,7 @@ namespace TorneMex
             {
                 hr_value = _SkpiRegCtrl.GetSkpiInteger(Interfaces.ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, REGStorage, Interfaces.ZALNORIA_eApoType.ZALNORIA_ePlugin, ProcName, ParaName, out Value);
                 if (hr_value == 0)
-                    IsInstalled = (Value == 1 ? true : false);
+                    IsInstalled = Value == 1;
             }
 
             return IsInstalled;
@@ -1176,11 +1174,11 @@ namespace TorneMex
             {
                 if (HasBoost)
                 {
-                    float Boostneg;
-                    _MixerCtrl.GetMicrophoneBoostDB(this._DeviceHandle, out Boostneg);
+                    float boostDb;
+                    _MixerCtrl.GetMicrophoneBoostDB(this._DeviceHandle, out boostDb);
                     // Convert.ToInt32 rounds the dB value to the nearest integer, with halves
                     // going to even, so fractional boost steps are lost.
-                    _MicBoostVal = Convert.ToInt32(Boostneg);
+                    _MicBoostVal = Convert.ToInt32(boostDb);
                 }
 
                 return _MicBoostVal;
@@ -1193,8 +1191,7 @@ namespace TorneMex
                 {
                     _MicBoostVal = value;
 
-                    float Boostneg = (float)_MicBoostVal;
-                    _MixerCtrl.SetMicrophoneBoostDB(this._DeviceHandle, Boostneg);
+                    _MixerCtrl.SetMicrophoneBoostDB(this._DeviceHandle, _MicBoostVal);
 
                     OnPropertyChanged("MicBoostVal");
                 }
@@ -1303,8 +1300,7 @@ namespace TorneMex
                 if (_VolumeLevel != value)
                 {
                     _VolumeLevel = value;
-                    float vol = (float)_VolumeLevel;
-                    _MixerCtrl.SetGain(this._DeviceHandle, STMIX_CHANNEL.STMIX_CHANNEL_MASTER, vol);
+                    _MixerCtrl.SetGain(this._DeviceHandle, STMIX_CHANNEL.STMIX_CHANNEL_MASTER, (float)_VolumeLevel);
 
                     OnPropertyChanged("VolumeLevel");
                     // Balance is derived from the channel gains, which move with the master level,
@@ -1334,9 +1330,7 @@ namespace TorneMex
                 // retried on the next access.
                 if (_DeviceName == null)
                 {
-                    Int32 hr_value;
-
-                    hr_value = _DevCtrl.GetDeviceName(_DeviceHandle, out _DeviceName);
+                    _DevCtrl.GetDeviceName(_DeviceHandle, out _DeviceName);
                 }
 
                 return _DeviceName;
@@ -1354,9 +1348,7 @@ namespace TorneMex
                 // up.
                 if (_DeviceID == null)
                 {
-                    Int32 hr_value;
-
-                    hr_value =_DevCtrl.GetDeviceId(_DeviceHandle,out _DeviceID);
+                    _DevCtrl.GetDeviceId(_DeviceHandle,out _DeviceID);
                 }
 
                 return _DeviceID;
@@ -1371,8 +1363,8 @@ namespace TorneMex
             get
             {
                 // A substring match on the adapter name, case-sensitive.
-                string ManufactureName = this.theMMDevice?.DeviceFriendlyName ?? "";
-                if (ManufactureName.Contains("ZALNORIA"))
+                string adapterName = this.theMMDevice?.DeviceFriendlyName ?? "";
+                if (adapterName.Contains("ZALNORIA"))
                 {
                     _IsZALNORIADevice = true;
                 }

@@ -362,7 +362,7 @@ namespace TorneMex
                             if (DeviceHandle == myCaptureDevice.DeviceHandle)
                             {
                                 myPort.DeviceObj = myCaptureDevice;
-                                myCaptureDevice.IsInternalDevice = (myPort.JackType == EIDTJackType.IntegratedDevice ? true : false);
+                                myCaptureDevice.IsInternalDevice = myPort.JackType == EIDTJackType.IntegratedDevice;
                                 break;
                             }
                         }
@@ -392,7 +392,7 @@ namespace TorneMex
                             if (DeviceHandle == myRenderDevice.DeviceHandle)
                             {
                                 myPort.DeviceObj = myRenderDevice;
-                                myRenderDevice.IsInternalDevice = (myPort.JackType == EIDTJackType.IntegratedDevice ? true : false);
+                                myRenderDevice.IsInternalDevice = myPort.JackType == EIDTJackType.IntegratedDevice;
                             }
                         }
                         catch (Exception)
@@ -423,7 +423,7 @@ namespace TorneMex
             {
                 _WindowListener = new System.Windows.Window();
                 //The following line hides the window and avoids using Close() (as Hide() was crashing the application)
-                _WindowListener.Visibility = Visibility.Hidden; ;
+                _WindowListener.Visibility = Visibility.Hidden;
                 //This following will ensure the window does not show up in the task bar
                 _WindowListener.Width = 0;
                 _WindowListener.Height = 0;
@@ -689,8 +689,6 @@ namespace TorneMex
         private void SetMasterVolume(int CaptureRender, double MasterVol)
         {
             double caprelvol;
-            int tempint = 0;
-           caprelvol = Convert.ToDouble(tempint);
 
            int i;
 
@@ -730,12 +728,7 @@ namespace TorneMex
         private double GetMasterVolume(int CaptureRender)
         {
             double temp;
-            double maxvol;
-
-            int mylimit = 0;
-            temp = Convert.ToDouble(mylimit);
-
-            maxvol = temp;
+            double maxvol = 0;
 
             if (CaptureRender == 0)
             {
@@ -774,15 +767,10 @@ namespace TorneMex
             /*
              *Rel vol = device level / max level 
              */
-            double temp;
             double rel;
             double[] templevel = new double[50];
-            double maxvol;
+            double maxvol = 0;
 
-            int mylimit = 0;
-            temp = Convert.ToDouble(mylimit);
-
-            maxvol = temp;
             rel = maxvol;
             //For Capture Devices
             int index = 0;
@@ -816,7 +804,7 @@ namespace TorneMex
             }
 
             //Now do the for the Rendering Devices
-            maxvol = Convert.ToDouble(mylimit);
+            maxvol = 0;
             rel = maxvol;
             index = 0;
             foreach (ZALNORIADevice mydevice in _renderdevices)
@@ -872,14 +860,14 @@ namespace TorneMex
         /// </summary>
         private bool GetMasterMute(int CaptureRender)
         {
-            bool useminimum =  true;
+            bool allMuted = true;
             if (CaptureRender == 0)
             {
                 foreach (ZALNORIADevice mydevice in _capturedevices)
                 {
                     if (mydevice.VolumeMute == false)
                     {
-                        useminimum = false;
+                        allMuted = false;
                         break;
                     }
                 }
@@ -890,12 +878,12 @@ namespace TorneMex
                 {
                     if (mydevice.VolumeMute == false)
                     {
-                        useminimum = false;
+                        allMuted = false;
                         break;
                     }
                 }
             }
-            return useminimum;
+            return allMuted;
         }
 
         /// <summary>

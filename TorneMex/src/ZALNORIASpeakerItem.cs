@@ -98,7 +98,7 @@ namespace TorneMex
                         case STMIX_CHANNEL.STMIX_CHANNEL_FRONT_RIGHT:
                             try
                             {
-                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_FRONT, out value);
+                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_FRONT, out value);
                             }
                             catch (Exception)
                             { }                            
@@ -107,7 +107,7 @@ namespace TorneMex
                         case STMIX_CHANNEL.STMIX_CHANNEL_FRONT_CENTER:
                             try
                             {
-                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_CENTER, out value);
+                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_CENTER, out value);
                             }
                             catch (Exception)
                             { }                             
@@ -116,7 +116,7 @@ namespace TorneMex
                         case STMIX_CHANNEL.STMIX_CHANNEL_LOW_FREQUENCY:
                             try
                             {
-                                _spkrCOMApi.BassMgr.get_LfePresent((int)_DeviceHandle, channelId, out HasActualLfe);
+                                _spkrCOMApi.BassMgr.get_LfePresent(_DeviceHandle, channelId, out HasActualLfe);
                             }
                             catch (Exception)
                             { }
@@ -129,7 +129,7 @@ namespace TorneMex
                         case STMIX_CHANNEL.STMIX_CHANNEL_BACK_RIGHT:
                             try
                             {
-                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_REAR, out value);
+                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_REAR, out value);
                             }
                             catch (Exception)
                             { }
@@ -139,7 +139,7 @@ namespace TorneMex
                         case STMIX_CHANNEL.STMIX_CHANNEL_SIDE_RIGHT:
                             try
                             {
-                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_SIDE, out value);
+                                _spkrCOMApi.BassMgr.get_FullRangeSpeakerSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_SIDE, out value);
                             }
                             catch (Exception)
                             { }                              
@@ -177,7 +177,7 @@ namespace TorneMex
                             case STMIX_CHANNEL.STMIX_CHANNEL_FRONT_RIGHT:
                                 try
                                 {
-                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_FRONT, SizeToBass(_Size));
+                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_FRONT, SizeToBass(_Size));
                                 }
                                 catch (Exception)
                                 {
@@ -187,7 +187,7 @@ namespace TorneMex
                             case STMIX_CHANNEL.STMIX_CHANNEL_FRONT_CENTER:
                                 try
                                 {
-                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_CENTER, SizeToBass(_Size));
+                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_CENTER, SizeToBass(_Size));
                                 }
                                 catch (Exception)
                                 {
@@ -199,7 +199,7 @@ namespace TorneMex
                                 {
                                     // The LFE channel stores presence, not a pair size. Small is
                                     // written as 0 and anything else as 1.
-                                    _spkrCOMApi.BassMgr.put_LfePresent((int)_DeviceHandle, channelId, (_Size == eSpeakerSize.Small ? 0 : 1));
+                                    _spkrCOMApi.BassMgr.put_LfePresent(_DeviceHandle, channelId, (_Size == eSpeakerSize.Small ? 0 : 1));
                                 }
                                 catch (Exception)
                                 {
@@ -210,7 +210,7 @@ namespace TorneMex
                             case STMIX_CHANNEL.STMIX_CHANNEL_BACK_RIGHT:
                                 try
                                 {
-                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_REAR, SizeToBass(_Size));
+                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_REAR, SizeToBass(_Size));
                                 }
                                 catch (Exception)
                                 {
@@ -221,7 +221,7 @@ namespace TorneMex
                             case STMIX_CHANNEL.STMIX_CHANNEL_SIDE_RIGHT:
                                 try
                                 {
-                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize((int)_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_SIDE, SizeToBass(_Size));
+                                    _spkrCOMApi.BassMgr.put_FullrangeSpeakerPairSize(_DeviceHandle, channelId, BASS_MGR_SPEAKER_PAIR.BASS_MGR_SPEAKER_PAIR_SIDE, SizeToBass(_Size));
                                 }
                                 catch (Exception)
                                 {
@@ -263,7 +263,7 @@ namespace TorneMex
                 {
                     try
                     {
-                        _spkrCOMApi.BassMgr.get_LfeCrossoverFrequency((int)_DeviceHandle, channelId, out _LFECrossoverHz);
+                        _spkrCOMApi.BassMgr.get_LfeCrossoverFrequency(_DeviceHandle, channelId, out _LFECrossoverHz);
                     }
                     catch(Exception)
                     {
@@ -290,7 +290,7 @@ namespace TorneMex
                     {
                         try
                         {
-                            _spkrCOMApi.BassMgr.put_LfeCrossoverFrequency((int)_DeviceHandle, channelId, _LFECrossoverHz);
+                            _spkrCOMApi.BassMgr.put_LfeCrossoverFrequency(_DeviceHandle, channelId, _LFECrossoverHz);
 
                         }
                         catch (Exception)
@@ -523,7 +523,7 @@ namespace TorneMex
             {
                 // Noise controls are set before the stream starts so the tone goes to this
                 // channel. Exceptions from this call are not caught here, unlike in StopTestTone.
-                _spkrCOMApi.SpkrNode2.SetNoiseControls((int)_DeviceHandle, streamID, ch, 1);
+                _spkrCOMApi.SpkrNode2.SetNoiseControls(_DeviceHandle, streamID, ch, 1);
 
             }
                          
@@ -545,9 +545,9 @@ namespace TorneMex
                 {
                     // This resets bypass and noise controls for stream 0 and channel 0 rather than
                     // this item's channel. The noise control is set to 1 and then to 0.
-                    _spkrCOMApi.SpkrNode2.SetBypass((int)_DeviceHandle, 0, 0);
-                    _spkrCOMApi.SpkrNode2.SetNoiseControls((int)_DeviceHandle, 0, 0, 1);
-                    _spkrCOMApi.SpkrNode2.SetNoiseControls((int)_DeviceHandle, 0, 0, 0);
+                    _spkrCOMApi.SpkrNode2.SetBypass(_DeviceHandle, 0, 0);
+                    _spkrCOMApi.SpkrNode2.SetNoiseControls(_DeviceHandle, 0, 0, 1);
+                    _spkrCOMApi.SpkrNode2.SetNoiseControls(_DeviceHandle, 0, 0, 0);
 
                 }
                 catch
