@@ -135,8 +135,8 @@ namespace TorneMex
             get
             {
                 uint bEnabled = SRS_MODE_DISABLE;
-                string gettg = "PKEY_SRS_Enable_LFX";
-                _srsCtrl.GetEnable(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GLOBAL, SRStechT.e_SRS_Global, SRS_MODE_DISABLE, gettg, out bEnabled);
+                string stg = "PKEY_SRS_Enable_LFX";
+                _srsCtrl.GetEnable(ZALNORIA_eSkpiStorageSettings.ZALNORIA_eAPO_LFX, _SelectedDevice.DeviceHandle, SRS_CONTENT_GLOBAL, SRStechT.e_SRS_Global, SRS_MODE_DISABLE, stg, out bEnabled);
                 _SRSEnable = bEnabled > 0;
                 return _SRSEnable;
             }

@@ -96,7 +96,7 @@ namespace TorneMex
         {
             // Stays zero when the shell is not loaded, so a zero return means no engine handle was
             // created.
-            IntPtr pZALNORIAAudioPtr = IntPtr.Zero;
+            IntPtr wfx = IntPtr.Zero;
 
             if (hModule != IntPtr.Zero)
             {
@@ -106,10 +106,10 @@ namespace TorneMex
                 if (WavesInit != null)
                 {
                     // The returned handle is the wfx argument that every other method expects.
-                    pZALNORIAAudioPtr = WavesInit(szEffect,nIgnore,szPath);
+                    wfx = WavesInit(szEffect,nIgnore,szPath);
                 }
             }
-            return (pZALNORIAAudioPtr);
+            return (wfx);
         }
 
         // Host Interface: WavesFX_Uninitialize

@@ -146,7 +146,7 @@ namespace TorneMex
                 // LPCOLESTR placement new x N
                 // WAVES_PARAMETER by value x N
                 Int32 nCustomPresetSize = _wcpCollection.Count - _factoryPresetCount;
-                Int32 nBufferMemist = 0;
+                Int32 nBufferSize = 0;
                 for (Int32 i = 0; i < nCustomPresetSize; i++)
                 {
                     WavesCustomPreset wcp = _wcpCollection[_factoryPresetCount + i];
@@ -154,20 +154,20 @@ namespace TorneMex
                     Char[] chArrayName = strName.ToCharArray();
                     // Each name char takes one byte in the buffer, so sizes count chars, not
                     // UTF-16 bytes.
-                    nBufferMemist += chArrayName.Length;
-                    nBufferMemist += 1; // NULL
-                    nBufferMemist += Marshal.SizeOf(wcp.bLabelsCount);
-                    nBufferMemist += Marshal.SizeOf(wcp.uParameterCount);
+                    nBufferSize += chArrayName.Length;
+                    nBufferSize += 1; // NULL
+                    nBufferSize += Marshal.SizeOf(wcp.bLabelsCount);
+                    nBufferSize += Marshal.SizeOf(wcp.uParameterCount);
                     Int32 nParameters = wcp.ocParameters.Count;
-                    nBufferMemist += nParameters * Marshal.SizeOf(typeof(WavesCustomParameter));
+                    nBufferSize += nParameters * Marshal.SizeOf(typeof(WavesCustomParameter));
                 }
 
                 // Fixed header of 4 signature bytes, 1 version byte and a 4-byte preset count,
                 // plus slack.
-                nBufferMemist += 10;
+                nBufferSize += 10;
                 // Pad to 4 byte boundary
-                nBufferMemist = ((nBufferMemist + 4) / 4) * 4;
-                Byte[] bPackBuffer = new Byte[nBufferMemist];
+                nBufferSize = ((nBufferSize + 4) / 4) * 4;
+                Byte[] bPackBuffer = new Byte[nBufferSize];
 
                 // Now copy to buffer
                 Char[] chSignature = new Char[4];

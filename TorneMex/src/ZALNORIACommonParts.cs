@@ -565,8 +565,8 @@ namespace TorneMex
                     }
                     if (fun.Name == "SRS")
                     {
-                        IDTAPOSRS sRS = fun as IDTAPOSRS;
-                        sRS.RestoreSRS();
+                        IDTAPOSRS srs = fun as IDTAPOSRS;
+                        srs.RestoreSRS();
                     }
                 }
             }

@@ -595,11 +595,11 @@ namespace TorneMex
                 if (_RawBassMgr == null)
                 {
                     Guid clsid = new Guid("14AD41B0-FE9A-4E25-8B0F-AF3742782882");
-                    Guid classFactGuid = new Guid("9997261B-F206-404D-92C3-72891B2060C1");
+                    Guid iidBassMgr = new Guid("9997261B-F206-404D-92C3-72891B2060C1");
                     Object o = null;
                     // The returned HRESULT is ignored. On failure o stays null, BassMgr returns
                     // null, and creation is tried again on the next access.
-                    CoCreateInstance(ref clsid, null, 23, ref classFactGuid, out o);
+                    CoCreateInstance(ref clsid, null, 23, ref iidBassMgr, out o);
                     // If the created object does not support IBassMgrHDA2, the cast yields null.
                     // Callers check BassMgr for null before each use.
                     _RawBassMgr = o as IBassMgrHDA2;
