@@ -17,14 +17,13 @@ namespace RalvoNia.HP
         private delegate void AdditionalInitializationDelegate();
         public ListeningPage()
         {
-            var now = DateTime.Now;
             InitializeComponent();
         }
 
         private void Page_Initialized(object sender, EventArgs e)
         {
-            keyImage.Source = new BitmapImage(new Uri("pack://application:,,,/" + "RalvoNia.HP" + ";Component/Pages/ListeningExperience/Sonic_keyimage1.png", UriKind.Absolute));
-            logoImage.Source = new BitmapImage(new Uri("pack://application:,,,/" + "RalvoNia.HP" + ";Component/Pages/ListeningExperience/SF_logo.png", UriKind.Absolute));
+            keyImage.Source = new BitmapImage(new Uri("pack://application:,,,/RalvoNia.HP;Component/Pages/ListeningExperience/Sonic_keyimage1.png", UriKind.Absolute));
+            logoImage.Source = new BitmapImage(new Uri("pack://application:,,,/RalvoNia.HP;Component/Pages/ListeningExperience/SF_logo.png", UriKind.Absolute));
             // Device bindings wait until ApplicationIdle so the page and its images render before
             // the slower device calls run.
             Dispatcher.BeginInvoke(new AdditionalInitializationDelegate(DoBindings), System.Windows.Threading.DispatcherPriority.ApplicationIdle);

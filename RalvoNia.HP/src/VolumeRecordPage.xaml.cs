@@ -115,7 +115,7 @@ namespace RalvoNia.HP
             try
             {
                 TimeLogger.LogStart("BindingCaptureDeviceList");
-                Binding binding = BindingHelper.Instance.CreateCpatureDevicesBinding();
+                Binding binding = BindingHelper.Instance.CreateCaptureDevicesBinding();
                 // With no binding, the list gets no items and the timing log is not written.
                 if (binding == null)
                 {
@@ -360,7 +360,7 @@ namespace RalvoNia.HP
                             if (progressBar != null && currentDevice != null)
                             {
                                 // The meter's Maximum is 1 in the XAML, the full scale of the peak.
-                                progressBar.Value = (double)currentDevice.VUPeakValue;
+                                progressBar.Value = currentDevice.VUPeakValue;
                             }
                         }
                     }
@@ -437,14 +437,14 @@ namespace RalvoNia.HP
                     // XAML leaves this list empty.
                     this.boostCheckBoxList.AddRange(GUIHelper.FindChildren<CheckBox>(this.deviceListBox, "boostCheckBox"));
 
-                    foreach (CheckBox boosChecked in boostCheckBoxList)
+                    foreach (CheckBox checkBox in boostCheckBoxList)
                     {
                         // A container kept from the last search is not subscribed twice.
-                        boosChecked.Checked -= boostCheckBox_Checked;
-                        boosChecked.Unchecked -= boostCheckBox_Checked;
-                        boosChecked.Checked += new RoutedEventHandler(boostCheckBox_Checked);
+                        checkBox.Checked -= boostCheckBox_Checked;
+                        checkBox.Unchecked -= boostCheckBox_Checked;
+                        checkBox.Checked += new RoutedEventHandler(boostCheckBox_Checked);
                         // One handler serves both states and reads IsChecked to tell them apart.
-                        boosChecked.Unchecked += new RoutedEventHandler(boostCheckBox_Checked);
+                        checkBox.Unchecked += new RoutedEventHandler(boostCheckBox_Checked);
                     }
                 }
             }

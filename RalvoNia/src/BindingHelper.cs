@@ -70,7 +70,7 @@ namespace RalvoNia
         /// <summary>
         /// The capture devices, for a list's ItemsSource.
         /// </summary>
-        public Binding CreateCpatureDevicesBinding() { return CreateDeviceListBinding("CaptureDevices"); }
+        public Binding CreateCaptureDevicesBinding() { return CreateDeviceListBinding("CaptureDevices"); }
 
         public Binding CreateRenderDevicesBinding() { return CreateDeviceListBinding("RenderDevices"); }
     }
