@@ -123,7 +123,7 @@ namespace RalvoNia.Torritix.Launcher
             transition.Completed += OnAnimationCompleted;
             // Slides up from the bottom of the working area to 5 px above it over 800 ms. With
             // bottom 1040 and height 200 it ends at 835.
-            transition.From = (double)SystemInformation.WorkingArea.Bottom;
+            transition.From = SystemInformation.WorkingArea.Bottom;
             transition.To = SystemInformation.WorkingArea.Bottom - this.Height - 5;
             transition.Duration = new Duration(TimeSpan.FromMilliseconds(800d));
             this.BeginAnimation(MainWindow.TopProperty, transition);
@@ -137,7 +137,7 @@ namespace RalvoNia.Torritix.Launcher
                 // slide-in has finished.
                 deviceListBox.SetBinding(ListBox.ItemsSourceProperty, BindingHelper.Instance.CreateRenderDevicesBinding());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             // Started even when the list could not be bound, so the launcher still goes away.
@@ -185,14 +185,14 @@ namespace RalvoNia.Torritix.Launcher
             {
                 autoHideTimer = new System.Timers.Timer();
                 autoHideTimer.Interval = AUTO_HIDE_TIME_IN_MS;
-                autoHideTimer.Elapsed += OnAutoHidetTimer_Elapsed;
+                autoHideTimer.Elapsed += OnAutoHideTimer_Elapsed;
                 autoHideTimer.Enabled = true;
             }
             autoHideTimer.Start();
         }
 
         private delegate void AutoHideDelegate();
-        private void OnAutoHidetTimer_Elapsed(object sender, ElapsedEventArgs e)
+        private void OnAutoHideTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Elapsed runs on a thread-pool thread, so the shutdown is marshalled onto the UI
             // thread that owns the window.
@@ -210,7 +210,7 @@ namespace RalvoNia.Torritix.Launcher
 
                 App.Current.Shutdown();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
